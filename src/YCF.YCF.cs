@@ -58,7 +58,8 @@ namespace YCF
 			this._layers = new List<Layer>();
 			
 			// Layer order is priority: later layers get keys first and draw over earlier ones, so
-			// Text comes first as the bottom layer.
+			// Catchall comes first as the bottom layer and gets only the keys no other layer takes.
+			this._layers.Add(new global::YCF.Layers.Catchall(this));
 			this._layers.Add(new global::YCF.Layers.Text(this));
 			this._layers.Add(new global::YCF.Layers.Movement(this));
 			this._layers.Add(new global::YCF.Layers.Editor(this));
