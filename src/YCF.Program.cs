@@ -26,7 +26,7 @@ namespace YCF
 			{				
 				// An argument counts as an option only when it starts with "-"; anything else is
 				// ignored.
-				if(args[i].Substring(0,1) == "-")
+				if(args[i].Length > 0 && args[i].Substring(0,1) == "-")
 				{
 					if(args[i].IndexOf("=") < 0)
 					{
@@ -47,9 +47,10 @@ namespace YCF
 						{
 							case "size":
 								// "80x24" sets the width to 80 and the height to 24; the part
-								// before the "x" is the width.
-								ycf._screenWidth = int.Parse(value.Substring(0,value.IndexOf("x")));
-								ycf._screenHeight = int.Parse(value.Substring(value.IndexOf("x")+1));
+								// before the "x" is the width. A missing or non-numeric part
+								// leaves 0, so the size is taken from the environment.
+								int.TryParse(value.Substring(0,Math.Max(value.IndexOf("x"),0)), out ycf._screenWidth);
+								int.TryParse(value.Substring(value.IndexOf("x")+1), out ycf._screenHeight);
 							break;
 							default:
 								System.Console.WriteLine("Unknown option \"" + arg + "\".\n");

@@ -80,12 +80,12 @@ namespace YCF
 				Console.WriteLine("You must set your terminal type to something besides 'vt100' before running.\nEg: export TERM=\"xterm\"\n");
 				return false;
 			}
-			// A size given by -size takes precedence; COLUMNS and ROWS are read only when either
-			// dimension is still zero.
+			// A size given by -size takes precedence; COLUMNS and ROWS (or else LINES, as shells
+			// name it) are read only when either dimension is still zero.
 			if(this._screenWidth == 0 || this._screenHeight == 0)
 			{
 				if(!int.TryParse(Environment.GetEnvironmentVariable("COLUMNS"), out this._screenWidth) ||
-					!int.TryParse(Environment.GetEnvironmentVariable("ROWS"), out this._screenHeight))
+					!int.TryParse(Environment.GetEnvironmentVariable("ROWS") ?? Environment.GetEnvironmentVariable("LINES"), out this._screenHeight))
 				{
 					Console.WriteLine("YCF cannot auto-detect your window size. Try setting it manually.\n");
 					return false;

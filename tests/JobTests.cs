@@ -25,6 +25,10 @@ namespace YCF.Tests
 			using(Terminal.Start("COLUMNS=40 ROWS=10", ""))
 			{
 			}
+			// A shell gives the height as LINES.
+			using(Terminal.Start("-u ROWS COLUMNS=40 LINES=10", ""))
+			{
+			}
 		}
 
 		[Fact]
@@ -34,7 +38,7 @@ namespace YCF.Tests
 			Assert.Contains("You must set your terminal type to something besides 'vt100' before running.", vt100);
 
 			string options = Terminal.Run("mono", new[] { Terminal.Exe, "-foo", "-bar=1" },
-				("TERM", "xterm"), ("COLUMNS", null), ("ROWS", null));
+				("TERM", "xterm"), ("COLUMNS", null), ("ROWS", null), ("LINES", null));
 			Assert.Contains("Unknown option \"foo\" or missing arguments.", options);
 			Assert.Contains("Unknown option \"bar\".", options);
 			Assert.Contains("YCF cannot auto-detect your window size. Try setting it manually.", options);
