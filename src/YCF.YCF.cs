@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Threading;
+using YCF.Layers;
 
 namespace YCF
 {
@@ -11,7 +12,7 @@ namespace YCF
 	public class YCF
 	{
 		public Version _version = new Version(0, 2, 2);
-		public global::YCF.Layers.Text _buffer;
+		public Text _buffer;
 		public int _screenHeight;
 		public int _screenWidth;
 
@@ -40,8 +41,7 @@ namespace YCF
 		{
 			get
 			{
-				Point point = new Point(Console.CursorLeft,Console.CursorTop);
-				return point;
+				return new Point(Console.CursorLeft,Console.CursorTop);
 			}
 			
 			set
@@ -59,11 +59,11 @@ namespace YCF
 			
 			// Layer order is priority: later layers get keys first and draw over earlier ones, so
 			// Catchall comes first as the bottom layer and gets only the keys no other layer takes.
-			this._layers.Add(new global::YCF.Layers.Catchall(this));
-			this._layers.Add(new global::YCF.Layers.Text(this));
-			this._layers.Add(new global::YCF.Layers.Movement(this));
-			this._layers.Add(new global::YCF.Layers.Editor(this));
-			this._layers.Add(new global::YCF.Layers.Control(this));
+			this._layers.Add(new Catchall(this));
+			this._layers.Add(new Text(this));
+			this._layers.Add(new Movement(this));
+			this._layers.Add(new Editor(this));
+			this._layers.Add(new Control(this));
 
 			for(int i = 0; i < this._layers.Count; i++)
 			{				
