@@ -17,8 +17,8 @@ namespace YCF
 			data[0] = "YCF-" + _ycf._version.ToString();
 			data[1] = "By DrareNex";
 			// Only rows 0 and 1 show text: the version and the credit line.
-			if(y < 2 && x < data[y].Length)
-				return Char.Parse(data[y].Substring(x,1));
+			if(y < data.Length && x < data[y].Length)
+				return data[y][x];
 			return null;
 		}
 	}

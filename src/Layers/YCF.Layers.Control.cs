@@ -97,7 +97,7 @@ namespace YCF.Layers
 			}
 		}
 		
-		public override Nullable<char> GetLocation(int x, int y)
+		public override char? GetLocation(int x, int y)
 		{
 			if(x == _ycf._screenWidth - 1 && y == _ycf._screenHeight - 1 && _escaped)
 			{
