@@ -1,5 +1,3 @@
-using System;
-
 namespace YCF
 {
 	public class Splash : Layer
